@@ -21,7 +21,7 @@ namespace MyAccessProvider
         internal ComboBox cmbFill = new ComboBox();
         internal ListBox lstFill = new ListBox();
         private DataSet dsResult = new DataSet();
-        internal Button btnCache, btnExecute, btnInsert, btnInsertIdentity, btnRead, btnDataSet, btnFill, btnSave;
+        internal Button btnExecute, btnRead;
 
         private OleDal oleDal = new OleDal();
         private SQLDal sqlDal = new SQLDal();
@@ -51,14 +51,14 @@ namespace MyAccessProvider
             AddInput(inputs, "Field", txtField);
             AddInput(inputs, "ID field", txtIdField);
             inputs.SetFlowBreak(txtIdField, true);
-            btnCache = AddButton(inputs, "Cache", Cache);
+            AddButton(inputs, "Cache", Cache);
             btnExecute = AddButton(inputs, "Execute", Execute);
-            btnInsert = AddButton(inputs, "Insert", Insert);
-            btnInsertIdentity = AddButton(inputs, "Insert + identity", InsertIdentity);
+            AddButton(inputs, "Insert", Insert);
+            AddButton(inputs, "Insert + identity", InsertIdentity);
             btnRead = AddButton(inputs, "Read", Read);
-            btnDataSet = AddButton(inputs, "DataSet", GetDataSet);
-            btnFill = AddButton(inputs, "Fill", Fill);
-            btnSave = AddButton(inputs, "Save", Save);
+            AddButton(inputs, "DataSet", GetDataSet);
+            AddButton(inputs, "Fill", Fill);
+            AddButton(inputs, "Save", Save);
 
             Panel fillPanel = new Panel();
             fillPanel.Dock = DockStyle.Right;
