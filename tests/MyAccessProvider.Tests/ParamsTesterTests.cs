@@ -26,5 +26,25 @@ namespace MyAccessProvider.Tests
                 Assert.Equal("Window", shown.Rows[0]["Name"]);
             }
         }
+
+        [Fact]
+        public void DataSetAndFillRunOnlyWithTheDalThatHasThem()
+        {
+            using (ParamsTester window = new ParamsTester())
+            {
+                window.Show();
+                window.cmbCommandType.SelectedItem = CommandType.StoredProcedure;
+                window.txtCommand.Text = "proc_PhotosSelect";
+                window.txtField.Text = "Name";
+                window.btnDataSet.PerformClick();
+                Assert.Equal("DataSet reads PhotoAlbum through SQLDal only", window.lblResult.Text);
+                Assert.Null(window.grdResult.DataSource);
+
+                window.cmbDatabase.SelectedIndex = 1;
+                window.btnFill.PerformClick();
+                Assert.Equal("Fill reads AccessPhotoAlbum through OleDal only", window.lblResult.Text);
+                Assert.Empty(window.lstFill.Items);
+            }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace MyAccessProvider
         internal ComboBox cmbFill = new ComboBox();
         internal ListBox lstFill = new ListBox();
         private DataSet dsResult = new DataSet();
-        internal Button btnExecute, btnRead;
+        internal Button btnExecute, btnRead, btnDataSet, btnFill;
 
         private OleDal oleDal = new OleDal();
         private SQLDal sqlDal = new SQLDal();
@@ -56,8 +56,8 @@ namespace MyAccessProvider
             AddButton(inputs, "Insert", Insert);
             AddButton(inputs, "Insert + identity", InsertIdentity);
             btnRead = AddButton(inputs, "Read", Read);
-            AddButton(inputs, "DataSet", GetDataSet);
-            AddButton(inputs, "Fill", Fill);
+            btnDataSet = AddButton(inputs, "DataSet", GetDataSet);
+            btnFill = AddButton(inputs, "Fill", Fill);
             AddButton(inputs, "Save", Save);
 
             Panel fillPanel = new Panel();
@@ -188,6 +188,8 @@ namespace MyAccessProvider
 
         private string GetDataSet()
         {
+            if (IsOleDal)
+                return "DataSet reads PhotoAlbum through SQLDal only";
             dsResult = Ctype == CommandType.Text ? sqlDal.GetDataSet(txtCommand.Text) : sqlDal.GetDataSet(dsResult, txtCommand.Text);
             return ShowResult();
         }
@@ -200,6 +202,8 @@ namespace MyAccessProvider
 
         private string Fill()
         {
+            if (!IsOleDal)
+                return "Fill reads AccessPhotoAlbum through OleDal only";
             if (txtIdField.Text.Length == 0)
             {
                 oleDal.FillCombo(cmbFill, txtCommand.Text, txtField.Text);

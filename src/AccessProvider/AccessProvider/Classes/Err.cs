@@ -20,7 +20,7 @@ namespace MyAccessProvider.Classes
             string strStackTrace1 = exp.StackTrace.ToString();
             string strProductname = Application.ProductName; //project name
             Int32 intPosition = strStackTrace1.LastIndexOf(strProductname);
-            string strCityScope = strStackTrace1.Remove(0, intPosition);
+            string strCityScope = strStackTrace1.Remove(0, Math.Max(intPosition, 0));
 
             string strMessage = Environment.NewLine + "  Called From  :  " +
             FormNane + Environment.NewLine + Environment.NewLine +
