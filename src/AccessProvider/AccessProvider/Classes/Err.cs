@@ -6,7 +6,7 @@ namespace MyAccessProvider.Classes
 {
     public   class Err
     {
-        public static string ErrorDlg(Exception exp, ErrorType type, string FormNane)
+        public static string ErrorDlg(Exception exp, ErrorType type, string FormName)
         {
             string strCaption;
             if (type == ErrorType.General)
@@ -17,13 +17,13 @@ namespace MyAccessProvider.Classes
             {
                 strCaption = "         SQl Exeception Application Error Within     :    ";
             }
-            string strStackTrace1 = exp.StackTrace.ToString();
+            string strStackTrace1 = exp.StackTrace;
             string strProductname = Application.ProductName; //project name
             Int32 intPosition = strStackTrace1.LastIndexOf(strProductname);
-            string strCityScope = strStackTrace1.Remove(0, Math.Max(intPosition, 0));
+            string strStackTrace = strStackTrace1.Remove(0, Math.Max(intPosition, 0));
 
             string strMessage = Environment.NewLine + "  Called From  :  " +
-            FormNane + Environment.NewLine + Environment.NewLine +
+            FormName + Environment.NewLine + Environment.NewLine +
             Environment.NewLine + "  Message       :  " +
             exp.Message + Environment.NewLine + Environment.NewLine +
             "  Source          :  " + exp.Source + Environment.NewLine +
@@ -31,7 +31,7 @@ namespace MyAccessProvider.Classes
             exp.GetType().ToString() + Environment.NewLine +
             Environment.NewLine + Environment.NewLine +
             "  Stack Trace  :  " +
-            strCityScope + Environment.NewLine + Environment.NewLine + Environment.NewLine;
+            strStackTrace + Environment.NewLine + Environment.NewLine + Environment.NewLine;
             switch (MessageBox.Show(strMessage, strCaption,
             MessageBoxButtons.AbortRetryIgnore,
             MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1))
