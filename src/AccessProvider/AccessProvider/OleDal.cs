@@ -92,28 +92,27 @@ namespace MyAccessProvider
             Database db = DatabaseFactory.CreateDatabase("AccessPhotoAlbum");
             DbCommand cmd;
             cmd = db.GetStoredProcCommand(CommandType.Text, SqlQuery, ObjParameters);
-            int targetId = db.ExecuteNonQuery(cmd);
-            return targetId;
+            int rows = db.ExecuteNonQuery(cmd);
+            return rows;
         }
         public int ExecuteSPCommand(string strSpName, object[] ObjParameters)
         {
             Database db = DatabaseFactory.CreateDatabase("AccessPhotoAlbum");
             DbCommand cmd;
             cmd = db.GetStoredProcCommand(CommandType.StoredProcedure, strSpName, ObjParameters);
-            int targetId = db.ExecuteNonQuery(cmd);
-            return targetId;
+            int rows = db.ExecuteNonQuery(cmd);
+            return rows;
         }
         public int InsertGetIdentity(string strSpName, CommandType Ctype, object[] ObjParameters)
         {
             Database db = DatabaseFactory.CreateDatabase();
             DbCommand cmd;
             cmd = db.GetStoredProcCommand(Ctype, strSpName, ObjParameters);
-            int targetId = 0;
-            targetId = (int)db.ExecuteNonQuery(cmd);
-            int intReturn = (int)cmd.Parameters[(int)ObjParameters.Length - 1].Value;
+            int rows = db.ExecuteNonQuery(cmd);
+            int intReturn = (int)cmd.Parameters[ObjParameters.Length - 1].Value;
             string strdebug = string.Format("Returned Identity: {0} ", intReturn.ToString());
             Debug.Print(strdebug);
-            return targetId;
+            return rows;
         }
         /// <summary>
         /// Get Return Value fron stored procedure
@@ -123,13 +122,13 @@ namespace MyAccessProvider
             Database db = DatabaseFactory.CreateDatabase("AccessPhotoAlbum");
             DbCommand cmd;
             cmd = db.GetStoredProcCommand(Ctype, strSpName, ObjParameters);
-            int targetId =  db.ExecuteNonQuery(cmd, out nReturnValue);
+            int rows = db.ExecuteNonQuery(cmd, out nReturnValue);
             Debug.Print("");
             Debug.Print("--------------------------");
             string strdebug = string.Format("Returned Identity: {0} ", nReturnValue.ToString());
             Debug.Print(strdebug);
 
-            return targetId;
+            return rows;
         }        
         public int UpdateOleDataSet(DataSet ds, string table, string InsertCommand, string UpdateCommand, string DeleteCommand, string[] cols)
         {

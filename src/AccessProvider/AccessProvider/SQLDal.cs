@@ -73,14 +73,13 @@ namespace MyAccessProvider
             Microsoft.Practices.EnterpriseLibrary.Data.Database db = 
                 Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetStoredProcCommand(Ctype, strSpName, ObjParameters);
-            int rows = 0;
-            rows = db.ExecuteNonQuery(dbCommand);
+            int rows = db.ExecuteNonQuery(dbCommand);
             //1 is the index of the parameter retrieving the result of identity
             int nId = (int)dbCommand.Parameters[1].Value ;
             
-            String text1s = string.Format("Returned Identity: {0} ",
+            String strdebug = string.Format("Returned Identity: {0} ",
                               nId.ToString());
-                              System.Diagnostics.Debug.Print(text1s);
+                              System.Diagnostics.Debug.Print(strdebug);
             return rows;
         }
         #endregion
@@ -93,9 +92,9 @@ namespace MyAccessProvider
             int rows = db.ExecuteNonQuery(dbCommand, out nReturnValue);
             System.Diagnostics.Debug.Print("");
             System.Diagnostics.Debug.Print("--------------------------");
-            String text1s = string.Format("Returned Identity: {0} ",
+            String strdebug = string.Format("Returned Identity: {0} ",
                               nReturnValue.ToString());
-            System.Diagnostics.Debug.Print(text1s);
+            System.Diagnostics.Debug.Print(strdebug);
 
             return rows;
         }
@@ -231,9 +230,9 @@ namespace MyAccessProvider
                 e.Row["ID"] = int.Parse(cmdNewID.ExecuteScalar().ToString());
 
                 System.Diagnostics.Debug.Print("");
-                String text1s = string.Format("Returned Identity from Adapter update : {0} ",
+                String strdebug = string.Format("Returned Identity from Adapter update : {0} ",
                                   e.Row["ID"].ToString());
-                System.Diagnostics.Debug.Print(text1s);
+                System.Diagnostics.Debug.Print(strdebug);
                 System.Diagnostics.Debug.Print("");
                 
                 //accept changes immediately, because the dataset was used to update
@@ -251,8 +250,7 @@ namespace MyAccessProvider
             Microsoft.Practices.EnterpriseLibrary.Data.Database db = 
                 Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = db.GetSqlStringCommand(strSql);
-            DataSet ds = null;
-            ds = db.ExecuteDataSet(dbCommand);
+            DataSet ds = db.ExecuteDataSet(dbCommand);
             return ds;
         }
 
